@@ -1,0 +1,1 @@
+System.Console.WriteLine(new GarreVel.GarreVel().SendSMS(args[0], args[1], args[2]));
