@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using System.Net;
 using System.IO;
+using System.Security;
 
 namespace GarreVel
 {
@@ -38,13 +39,13 @@ namespace GarreVel
                     StringBuilder sb = new StringBuilder();
                     sb.Append("xml=<batchsingle>  ");
                     sb.Append("<originator>61400000000</originator>  ");
-                    sb.Append("<body>" + SMS + "</body> ");
+                    sb.Append("<body>" + WebUtility.UrlEncode(SecurityElement.Escape(SMS)) + "</body> ");
                     sb.Append("<routeId>YOUR_ROUTE_ID</routeId>");
                     sb.Append("<allowduplicates>false</allowduplicates>  ");
                     sb.Append("<recipients>  ");
                     sb.Append("<recipient>  ");
                     sb.Append("<type>MSISDN</type>  ");
-                    sb.Append("<recipient>" + phoneNo + "</recipient>  ");
+                    sb.Append("<recipient>" + WebUtility.UrlEncode(SecurityElement.Escape(phoneNo)) + "</recipient>  ");
                     sb.Append("</recipient>  ");
                     sb.Append("</recipients>  ");
                     sb.Append("</batchsingle>  ");

@@ -15,6 +15,9 @@ namespace GarreVel.Tests
             string reply = new GarreVel().SendSMS("61400000001", "Hello", "1");
             Assert.Contains("61400000001", reply);
             Assert.Contains("Hello", reply);
+            reply = new GarreVel().SendSMS("+61400000001", "Fish & chips + tea < 5 pounds", "1");
+            Assert.Contains("<recipient>+61400000001</recipient>", reply);
+            Assert.Contains("<body>Fish &amp; chips + tea &lt; 5 pounds</body>", reply);
         }
 
         [Fact]
