@@ -21,8 +21,8 @@ namespace GarreVel
                 HttpWebRequest LoginRequest = (HttpWebRequest)WebRequest.Create("http://app.mobivatebulksms.com/bulksms/xmlapi/login/YOUR_USERNAME/YOUR_PASSWORD");
                 LoginRequest.UserAgent = ".NET Framework Test Client";
 
-                HttpWebResponse LogResponse = (HttpWebResponse)LoginRequest.GetResponse();
-                MyStreamReader = new StreamReader(LogResponse.GetResponseStream());
+                HttpWebResponse LoginResponse = (HttpWebResponse)LoginRequest.GetResponse();
+                MyStreamReader = new StreamReader(LoginResponse.GetResponseStream());
 
                 results = MyStreamReader.ReadToEnd();
                 XmlDocument xaresponse = new XmlDocument();
